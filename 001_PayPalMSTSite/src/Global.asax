@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="PayPal.MST.Site.Global" Language="C#" %>

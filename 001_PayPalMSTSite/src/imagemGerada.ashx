@@ -1,0 +1,1 @@
+<%@ WebHandler Language="C#" CodeBehind="imagemGerada.ashx.cs" Class="PayPal.MST.Site.imagemGerada" %>

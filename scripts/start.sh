@@ -1,0 +1,55 @@
+#!/usr/bin/env bash
+# Starts the whole program: PostgreSQL with the schema, the Graph API stand-in (stubs/graph) and the
+# site (Mono's FastCGI server behind nginx) at http://localhost:8080/. What already runs is left as it is.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+bash scripts/install.sh
+top=$(pwd)
+run=$top/.run
+site=$top/001_PayPalMSTSite/src
+mkdir -p "$run/tmp" "$run/nginx" "$site/ImagensUsuarios"
+alive() { [ -f "$run/$1.pid" ] && kill -0 "$(cat "$run/$1.pid")" 2>/dev/null; }
+
+# PostgreSQL: Debian's cluster, run as the postgres user, with a database and user of the project's own.
+if ! pg_isready -q -h localhost; then
+    read -r version cluster _ < <(pg_lsclusters -h | head -n 1)
+    pg_ctlcluster "$version" "$cluster" start
+    until pg_isready -q -h localhost; do sleep 1; done
+fi
+as_postgres() { runuser -u postgres -- psql -qtA -c "$1"; }
+[ "$(as_postgres "SELECT 1 FROM pg_roles WHERE rolname = 'paypal_mst'")" = 1 ] || as_postgres "CREATE ROLE paypal_mst LOGIN PASSWORD 'paypal_mst'"
+[ "$(as_postgres "SELECT 1 FROM pg_database WHERE datname = 'paypal_mst'")" = 1 ] || as_postgres "CREATE DATABASE paypal_mst OWNER paypal_mst"
+db() { PGPASSWORD=paypal_mst psql -h localhost -U paypal_mst -d paypal_mst -v ON_ERROR_STOP=1 -qtA "$@"; }
+db -f 002_PayPalMSTModel/src/MST.sql
+
+# The Graph API stand-in answers as graph.facebook.com over HTTPS with a certificate that Mono trusts.
+certs=$HOME/.config/.mono/httplistener
+if [ ! -f "$certs/443.cer" ]; then
+    mkdir -p "$certs"
+    openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=graph.facebook.com" \
+        -addext "subjectAltName=DNS:graph.facebook.com" -keyout "$run/graph.key" -out "$run/graph.pem" 2>/dev/null
+    openssl x509 -in "$run/graph.pem" -outform DER -out "$certs/443.cer"
+    openssl rsa -in "$run/graph.key" -outform PVK -pvk-none -out "$certs/443.pvk" 2>/dev/null
+    cert-sync --quiet --user "$run/graph.pem"
+fi
+grep -q "graph.facebook.com" /etc/hosts || echo "127.0.0.1 graph.facebook.com" >> /etc/hosts
+if ! alive graph; then
+    setting() { db -c "SELECT \"Valor\" FROM \"Configuracao\" WHERE \"Codigo\" = '$1'"; }
+    nohup mono "$run/GraphStandIn.exe" "$(setting FacebookAppID)" "$(setting FacebookAppSecret)" > "$run/graph.log" 2>&1 &
+    echo $! > "$run/graph.pid"
+fi
+
+# The site.
+if ! alive fastcgi; then
+    TMPDIR=$run/tmp MONO_IOMAP=all nohup fastcgi-mono-server4 /applications=/:"$site" /socket=tcp:127.0.0.1:9000 > "$run/fastcgi.log" 2>&1 &
+    echo $! > "$run/fastcgi.pid"
+fi
+if ! alive nginx; then
+    sed -e "s#RUN_DIR#$run#g" -e "s#SITE_ROOT#$site#g" 001_PayPalMSTSite/nginx.conf > "$run/nginx.conf"
+    nginx -c "$run/nginx.conf"
+fi
+for _ in $(seq 120); do
+    curl -sf -o /dev/null http://localhost:8080/Manifesto.aspx && break
+    sleep 1
+done
+echo "The site is at http://localhost:8080/ (admin: http://localhost:8080/Admin/Default.aspx)"
