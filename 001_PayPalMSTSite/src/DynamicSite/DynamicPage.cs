@@ -109,7 +109,7 @@ namespace DynamicSite
         {
             string select = "SELECT * FROM \"" + table.Name + "\" WHERE ";
             columns = Common.Query(select + "1 = 0").Columns;
-            DataTable rows = id == "" ? null : Common.Query(select + "\"" + table.Key + "\" = @p0", Value(id, columns[table.Key].DataType));
+            DataTable rows = id == "" ? null : Common.Query(select + "\"" + table.Key + "\" = @p0", Value(id, columns[table.Key]));
             DataRow row = rows != null && rows.Rows.Count > 0 ? rows.Rows[0] : null;
 
             foreach (DataColumn column in columns)
@@ -119,7 +119,7 @@ namespace DynamicSite
                 {
                     ID = column.ColumnName,
                     ReadOnly = column.ColumnName == table.Key,
-                    Text = row == null ? "" : Convert.ToString(row[column], CultureInfo.InvariantCulture)
+                    Text = row == null ? "" : Convert.ToString(row[column.ColumnName], CultureInfo.InvariantCulture)
                 });
                 divForm.Controls.Add(new LiteralControl("</p>"));
             }
@@ -139,7 +139,7 @@ namespace DynamicSite
         {
             foreach (DataColumn column in columns)
                 if (column.ColumnName != table.Key)
-                    fieldValueList[column.ColumnName] = Value(((TextBox)divForm.FindControl(column.ColumnName)).Text, column.DataType);
+                    fieldValueList[column.ColumnName] = Value(((TextBox)divForm.FindControl(column.ColumnName)).Text, column);
 
             try
             {
@@ -158,7 +158,7 @@ namespace DynamicSite
                     + ") VALUES (" + string.Join(", ", names.Select((n, i) => "@p" + i)) + ")", values.ToArray());
             else
             {
-                values.Add(Value(id, columns[table.Key].DataType));
+                values.Add(Value(id, columns[table.Key]));
                 Common.Execute("UPDATE \"" + table.Name + "\" SET " + string.Join(", ", names.Select((n, i) => "\"" + n + "\" = @p" + i))
                     + " WHERE \"" + table.Key + "\" = @p" + names.Count, values.ToArray());
             }
@@ -167,11 +167,14 @@ namespace DynamicSite
             Response.Redirect("Default.aspx?table=" + table.Name);
         }
 
-        private static object Value(string text, Type type)
+        /// <summary>
+        /// An empty text is null where the column allows it; otherwise the text in the column's type.
+        /// </summary>
+        private static object Value(string text, DataColumn column)
         {
-            if (type == typeof(string))
-                return text;
-            return text == "" ? (object)DBNull.Value : Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+            if (text == "" && column.AllowDBNull)
+                return DBNull.Value;
+            return Convert.ChangeType(text, column.DataType, CultureInfo.InvariantCulture);
         }
 
         /// <summary>
