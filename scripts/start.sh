@@ -12,6 +12,7 @@ alive() { [ -f "$run/$1.pid" ] && kill -0 "$(cat "$run/$1.pid")" 2>/dev/null; }
 
 # PostgreSQL: Debian's cluster, run as the postgres user, with a database and user of the project's own.
 if ! pg_isready -q -h localhost; then
+    [ -n "$(pg_lsclusters -h)" ] || pg_createcluster "$(ls /usr/lib/postgresql | sort -V | tail -n 1)" main
     read -r version cluster _ < <(pg_lsclusters -h | head -n 1)
     pg_ctlcluster "$version" "$cluster" start
     until pg_isready -q -h localhost; do sleep 1; done
