@@ -8,6 +8,7 @@ using System.Collections.Specialized;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
 using System.Web;
 using System.Web.Script.Serialization;
@@ -72,7 +73,7 @@ class GraphStandIn
                         + " <input type=\"submit\" value=\"Log in\" /></form></body></html>";
                 User user;
                 if (!usersByEmail.TryGetValue(values["email"], out user))
-                    usersByEmail[values["email"]] = user = new User { id = (100001 + usersByEmail.Count).ToString(), email = values["email"] };
+                    usersByEmail[values["email"]] = user = new User { id = IdOf(values["email"]), email = values["email"] };
                 user.first_name = values["first_name"];
                 user.last_name = values["last_name"];
                 string code = Guid.NewGuid().ToString("N");
@@ -111,6 +112,13 @@ class GraphStandIn
                 status = 404;
                 return json.Serialize(new { error = new { message = "Unknown path " + request.Url.AbsolutePath } });
         }
+    }
+
+    /// <summary>A user's id follows from the e-mail, so it stays the same when the stand-in restarts.</summary>
+    static string IdOf(string email)
+    {
+        using (MD5 md5 = MD5.Create())
+            return (BitConverter.ToUInt64(md5.ComputeHash(Encoding.UTF8.GetBytes(email.ToLowerInvariant())), 0) % 1000000000000000).ToString();
     }
 
     static User Me(NameValueCollection values)
