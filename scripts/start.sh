@@ -27,8 +27,12 @@ db -f 002_PayPalMSTModel/src/MST.sql
 certs=$HOME/.config/.mono/httplistener
 if [ ! -f "$certs/443.cer" ]; then
     mkdir -p "$certs"
-    openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=graph.facebook.com" \
-        -addext "subjectAltName=DNS:graph.facebook.com" -keyout "$run/graph.key" -out "$run/graph.pem" 2>/dev/null
+    # Mono can't load a key whose private numbers are shorter than their full length: make another.
+    until [ -f "$run/graph.key" ] && openssl rsa -in "$run/graph.key" -traditional 2>/dev/null | openssl asn1parse |
+        awk 'NR >= 5 { split($0, a, " l="); if (a[2] + 0 < (NR == 5 ? 256 : 128)) short = 1 } END { exit short }'; do
+        openssl req -x509 -newkey rsa:2048 -nodes -days 3650 -subj "/CN=graph.facebook.com" \
+            -addext "subjectAltName=DNS:graph.facebook.com" -keyout "$run/graph.key" -out "$run/graph.pem" 2>/dev/null
+    done
     openssl x509 -in "$run/graph.pem" -outform DER -out "$certs/443.cer"
     openssl rsa -in "$run/graph.key" -outform PVK -pvk-none -out "$certs/443.pvk" 2>/dev/null
     cert-sync --quiet --user "$run/graph.pem"
