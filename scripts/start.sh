@@ -35,6 +35,10 @@ if [ ! -f "$certs/443.cer" ]; then
     done
     openssl x509 -in "$run/graph.pem" -outform DER -out "$certs/443.cer"
     openssl rsa -in "$run/graph.key" -outform PVK -pvk-none -out "$certs/443.pvk" 2>/dev/null
+    # Mono checks the name against any certificate trusted for it: drop those of earlier runs.
+    for old in "$HOME"/.config/.mono/{certs,new-certs}/Trust/*; do
+        if openssl x509 -inform DER -in "$old" -noout -subject 2>/dev/null | grep -q "CN = graph.facebook.com"; then rm -f "$old"; fi
+    done
     cert-sync --quiet --user "$run/graph.pem"
 fi
 grep -q "graph.facebook.com" /etc/hosts || echo "127.0.0.1 graph.facebook.com" >> /etc/hosts
