@@ -12,7 +12,6 @@ using System.Data.Common.CommandTrees;
 using System.Data.Metadata.Edm;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Xml;
 using Npgsql;
 
