@@ -69,6 +69,12 @@ namespace DynamicSite
                 string.Format("<a href=\"{0}Default.aspx?table={1}\">{1}</a>", pathPrefix, t.Name)));
         }
 
+        /// <summary>A table or column name, quoted as standard SQL does.</summary>
+        public static string Name(string identifier)
+        {
+            return "\"" + identifier + "\"";
+        }
+
         public static DataTable Query(string sql, params object[] values)
         {
             using (DbConnection connection = Open())

@@ -60,7 +60,7 @@ namespace DynamicSite
             if (ddlIdioma == null || Common.LanguageTable == null)
                 return;
 
-            ddlIdioma.DataSource = Common.Query("SELECT \"Id\", \"Nome\" FROM \"" + Common.LanguageTable + "\" ORDER BY \"Id\"");
+            ddlIdioma.DataSource = Common.Query("SELECT \"Id\", \"Nome\" FROM " + Common.Name(Common.LanguageTable) + " ORDER BY \"Id\"");
             ddlIdioma.DataTextField = "Nome";
             ddlIdioma.DataValueField = "Id";
             ddlIdioma.DataBind();
@@ -98,7 +98,7 @@ namespace DynamicSite
                 DataNavigateUrlFields = new[] { table.Key },
                 DataNavigateUrlFormatString = "Default.aspx?table=" + table.Name + "&id={0}"
             });
-            gvLista.DataSource = Common.Query("SELECT * FROM \"" + table.Name + "\" ORDER BY \"" + table.Key + "\"");
+            gvLista.DataSource = Common.Query("SELECT * FROM " + Common.Name(table.Name) + " ORDER BY " + Common.Name(table.Key));
             gvLista.DataBind();
 
             container.Controls.Add(new LiteralControl("<p><a href=\"Default.aspx?table=" + table.Name + "&id=\">Novo</a></p>"));
@@ -107,9 +107,9 @@ namespace DynamicSite
 
         private void AddForm(Control container)
         {
-            string select = "SELECT * FROM \"" + table.Name + "\" WHERE ";
+            string select = "SELECT * FROM " + Common.Name(table.Name) + " WHERE ";
             columns = Common.Query(select + "1 = 0").Columns;
-            DataTable rows = id == "" ? null : Common.Query(select + "\"" + table.Key + "\" = @p0", Value(id, columns[table.Key]));
+            DataTable rows = id == "" ? null : Common.Query(select + Common.Name(table.Key) + " = @p0", Value(id, columns[table.Key]));
             DataRow row = rows != null && rows.Rows.Count > 0 ? rows.Rows[0] : null;
 
             foreach (DataColumn column in columns)
@@ -154,13 +154,13 @@ namespace DynamicSite
             List<string> names = fieldValueList.Keys.ToList();
             List<object> values = fieldValueList.Values.ToList();
             if (id == "")
-                Common.Execute("INSERT INTO \"" + table.Name + "\" (" + string.Join(", ", names.Select(n => "\"" + n + "\""))
+                Common.Execute("INSERT INTO " + Common.Name(table.Name) + " (" + string.Join(", ", names.Select(Common.Name))
                     + ") VALUES (" + string.Join(", ", names.Select((n, i) => "@p" + i)) + ")", values.ToArray());
             else
             {
                 values.Add(Value(id, columns[table.Key]));
-                Common.Execute("UPDATE \"" + table.Name + "\" SET " + string.Join(", ", names.Select((n, i) => "\"" + n + "\" = @p" + i))
-                    + " WHERE \"" + table.Key + "\" = @p" + names.Count, values.ToArray());
+                Common.Execute("UPDATE " + Common.Name(table.Name) + " SET " + string.Join(", ", names.Select((n, i) => Common.Name(n) + " = @p" + i))
+                    + " WHERE " + Common.Name(table.Key) + " = @p" + names.Count, values.ToArray());
             }
 
             RunHooks(table.AfterSaveHooks);
