@@ -11,15 +11,15 @@ namespace PayPal.MST.Tests
         private const string Admin = "Admin/Default.aspx";
         private const string Campo = "ctl00$ContentPlaceHolder1$";
 
-        private static HttpStatusCode Entra(Browser browser, string senha)
+        private static System.Net.Http.HttpResponseMessage Entra(Browser browser, string senha)
         {
-            return browser.Post(Admin, Campo + "txtLogin", "admin", Campo + "txtSenha", senha, Campo + "btnEntrar", "Entrar").StatusCode;
+            return browser.Post(Admin, Campo + "txtLogin", "admin", Campo + "txtSenha", senha, Campo + "btnEntrar", "Entrar");
         }
 
         private static Browser Administrador()
         {
             var browser = new Browser();
-            Assert.Equal(HttpStatusCode.Found, Entra(browser, "admin"));
+            Assert.Equal(HttpStatusCode.Found, Entra(browser, "admin").StatusCode);
             return browser;
         }
 
@@ -33,8 +33,7 @@ namespace PayPal.MST.Tests
         {
             var browser = new Browser();
             Assert.Contains("txtLogin", browser.Html(Admin));
-            var errada = browser.Post(Admin, Campo + "txtLogin", "admin", Campo + "txtSenha", "errada", Campo + "btnEntrar", "Entrar");
-            Assert.Contains("Login ou senha inválidos.", Browser.Body(errada));
+            Assert.Contains("Login ou senha inválidos.", Browser.Body(Entra(browser, "errada")));
 
             Func<int> acessos = () => int.Parse(Regex.Match(Administrador().Html(Admin), "<b>Bem-vindo</b> Administrador\\. <b>Acesso</b> nº (\\d+)\\.").Groups[1].Value);
             int primeiro = acessos();

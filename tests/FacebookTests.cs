@@ -24,13 +24,10 @@ namespace PayPal.MST.Tests
         /// <summary>Signs in at the stand-in's authorize form and returns the address it sends back to.</summary>
         private static string Autoriza(string email)
         {
-            var resposta = graph.PostAsync("https://graph.facebook.com/oauth/authorize", new FormUrlEncodedContent(new[]
+            var resposta = graph.PostAsync("https://graph.facebook.com/oauth/authorize", new FormUrlEncodedContent(new System.Collections.Generic.Dictionary<string, string>
             {
-                new System.Collections.Generic.KeyValuePair<string, string>("client_id", Db.Config("FacebookAppID")),
-                new System.Collections.Generic.KeyValuePair<string, string>("redirect_uri", Cartaz),
-                new System.Collections.Generic.KeyValuePair<string, string>("first_name", "Ana"),
-                new System.Collections.Generic.KeyValuePair<string, string>("last_name", "Souza"),
-                new System.Collections.Generic.KeyValuePair<string, string>("email", email)
+                { "client_id", Db.Config("FacebookAppID") }, { "redirect_uri", Cartaz },
+                { "first_name", "Ana" }, { "last_name", "Souza" }, { "email", email }
             })).Result;
             Assert.Equal(HttpStatusCode.Found, resposta.StatusCode);
             return resposta.Headers.Location.ToString();
