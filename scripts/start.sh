@@ -20,7 +20,7 @@ fi
 as_postgres() { runuser -u postgres -- psql -qtA -c "$1"; }
 [ "$(as_postgres "SELECT 1 FROM pg_roles WHERE rolname = 'paypal_mst'")" = 1 ] || as_postgres "CREATE ROLE paypal_mst LOGIN PASSWORD 'paypal_mst'"
 [ "$(as_postgres "SELECT 1 FROM pg_database WHERE datname = 'paypal_mst'")" = 1 ] || as_postgres "CREATE DATABASE paypal_mst OWNER paypal_mst"
-db() { PGPASSWORD=paypal_mst psql -h localhost -U paypal_mst -d paypal_mst -v ON_ERROR_STOP=1 -qtA "$@"; }
+db() { PGPASSWORD=paypal_mst PGOPTIONS="-c client_min_messages=warning" psql -h localhost -U paypal_mst -d paypal_mst -v ON_ERROR_STOP=1 -qtA "$@"; }
 db -f 002_PayPalMSTModel/src/MST.sql
 
 # The Graph API stand-in answers as graph.facebook.com over HTTPS with a certificate that Mono trusts.
