@@ -107,7 +107,7 @@ namespace PayPal.MST.Tests
 
             var falso = browser.Get("Cartaz.aspx?code=nunca-dado");
             Assert.Equal(HttpStatusCode.Found, falso.StatusCode);
-            Assert.StartsWith("Default.aspx?erro=", falso.Headers.Location.ToString());
+            Assert.StartsWith("/Default.aspx?erro=", falso.Headers.Location.ToString());
 
             var semCode = browser.Get("Cartaz.aspx");
             Assert.Equal(HttpStatusCode.OK, semCode.StatusCode);

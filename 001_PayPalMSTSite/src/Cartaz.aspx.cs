@@ -112,7 +112,7 @@ namespace PayPal.MST.Site
                     // Any failure in the exchange, profile read, save or post ends here, and the
                     // message goes into the redirect URL. The participation may already have been
                     // recorded before the post fails.
-                    Response.Redirect("Default.aspx?erro=" + ex.Message);
+                    Response.Redirect("Default.aspx?erro=" + HttpUtility.UrlEncode(ex.Message));
                 }
             }
 
@@ -158,6 +158,12 @@ namespace PayPal.MST.Site
             string caminhoArquivo = HttpContext.Current.Server.MapPath(@"ImagensUsuarios\" + nomeArquivoImagemPoster);
 
             imagemPoster.Save(caminhoArquivo, ImageFormat.Jpeg);
+            p.Dispose();
+            format.Dispose();
+            branCor.Dispose();
+            font.Dispose();
+            graphicImage.Dispose();
+            imagemPoster.Dispose();
 
             Usuario.Inserir(pIdFacebook, pNome, pEmail, null, null, pFrase, nomeArquivoImagemPoster);
 

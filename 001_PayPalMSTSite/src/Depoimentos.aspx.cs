@@ -12,8 +12,7 @@ namespace PayPal.MST.Site
     {
         /// <summary>
         /// Opens the testimonial named by "v", where v=2 gives video2 and lista2, or opens the
-        /// first one when v is absent. A value with no matching control makes the lookup return
-        /// null, and the attribute call then throws.
+        /// first one when v is absent. A value with no matching control opens none.
         /// </summary>
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -47,10 +46,10 @@ namespace PayPal.MST.Site
                 iLista = "lista1";
             }
             HtmlControl linha = FindHtmlControlByIdInControl(this, iLinha);
-            linha.Attributes.Add("class", "openinit");
+            linha?.Attributes.Add("class", "openinit");
 
             HtmlControl lista = FindHtmlControlByIdInControl(this, iLista);
-            lista.Attributes.Add("class", "fdazul");
+            lista?.Attributes.Add("class", "fdazul");
             
         }
 

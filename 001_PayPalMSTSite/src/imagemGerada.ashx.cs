@@ -52,6 +52,13 @@ namespace PayPal.MST.Site
             MemoryStream ms = new MemoryStream();
             imagemPoster.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
             byte[] imagemBruta = ms.ToArray();
+            ms.Dispose();
+            p.Dispose();
+            format.Dispose();
+            branCor.Dispose();
+            font.Dispose();
+            graphicImage.Dispose();
+            imagemPoster.Dispose();
 
             context.Response.ContentType = "image/jpeg";
             context.Response.BinaryWrite(imagemBruta);
