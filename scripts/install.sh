@@ -8,6 +8,6 @@ if [ -n "$missing" ]; then
     apt-get update -q
     DEBIAN_FRONTEND=noninteractive apt-get install -y -q $missing
 fi
-dotnet build -nologo -v q 001_PayPalMSTSite/src/PayPal.MST.Site.csproj
+dotnet build -nologo -v q PayPal.MST.Site/PayPal.MST.Site.csproj
 mkdir -p .run
 mcs -nologo -out:.run/GraphStandIn.exe -r:System.Web -r:System.Web.Extensions stubs/graph/GraphStandIn.cs

@@ -6,7 +6,7 @@ cd "$(dirname "$0")/.."
 bash scripts/install.sh
 top=$(pwd)
 run=$top/.run
-site=$top/001_PayPalMSTSite/src
+site=$top/PayPal.MST.Site
 mkdir -p "$run/tmp" "$run/nginx" "$site/ImagensUsuarios"
 alive() { [ -f "$run/$1.pid" ] && kill -0 "$(cat "$run/$1.pid")" 2>/dev/null; }
 
@@ -21,7 +21,7 @@ as_postgres() { runuser -u postgres -- psql -qtA -c "$1"; }
 [ "$(as_postgres "SELECT 1 FROM pg_roles WHERE rolname = 'paypal_mst'")" = 1 ] || as_postgres "CREATE ROLE paypal_mst LOGIN PASSWORD 'paypal_mst'"
 [ "$(as_postgres "SELECT 1 FROM pg_database WHERE datname = 'paypal_mst'")" = 1 ] || as_postgres "CREATE DATABASE paypal_mst OWNER paypal_mst"
 db() { PGPASSWORD=paypal_mst PGOPTIONS="-c client_min_messages=warning" psql -h localhost -U paypal_mst -d paypal_mst -v ON_ERROR_STOP=1 -qtA "$@"; }
-db -f 002_PayPalMSTModel/src/MST.sql
+db -f PayPal.MST.Model/MST.sql
 
 # The Graph API stand-in answers as graph.facebook.com over HTTPS with a certificate that Mono trusts.
 certs=$HOME/.config/.mono/httplistener
@@ -54,7 +54,7 @@ if ! alive fastcgi; then
     echo $! > "$run/fastcgi.pid"
 fi
 if ! alive nginx; then
-    sed -e "s#RUN_DIR#$run#g" -e "s#SITE_ROOT#$site#g" 001_PayPalMSTSite/nginx.conf > "$run/nginx.conf"
+    sed -e "s#RUN_DIR#$run#g" -e "s#SITE_ROOT#$site#g" scripts/nginx.conf > "$run/nginx.conf"
     nginx -c "$run/nginx.conf"
 fi
 for _ in $(seq 120); do
