@@ -68,9 +68,7 @@ namespace PayPal.MST.Model
                     novoUsuario.Telefone = pTelefone;
                     novoUsuario.Frase = pFrase;
                     novoUsuario.ImagemGerada = pImagemGerada;
-                    // 0 is NovaParticipacao in Constantes.StatusParticipacao, so every new sign-up
-                    // starts at the first status.
-                    novoUsuario.Status = 0;
+                    novoUsuario.Status = (short)Constantes.StatusParticipacao.NovaParticipacao;
                     // Uses the server's local clock, not UTC.
                     novoUsuario.DataCadastro = DateTime.Now;
 

@@ -43,17 +43,13 @@ namespace PayPal.MST.Site
             // With no code, for example on a direct visit, only the contest layout is shown.
             if (Request.QueryString["code"] != null)
             {
-                string code = Request.QueryString["code"].ToString();
+                string code = Request.QueryString["code"];
 
                 oAuthFacebook oauthFacebook = new oAuthFacebook();
-
-                string token = "";
 
                 try
                 {
                     oauthFacebook.AccessTokenGet(code);
-
-                    token = oauthFacebook.Token;
 
                     string url = "https://graph.facebook.com/me?access_token=" + oauthFacebook.Token;
 
@@ -86,7 +82,6 @@ namespace PayPal.MST.Site
                             // expired, the catch below redirects home.
                             string imagemNome = GravaParticipacao(UserId, First_Name + " " + Last_Name, eMail, Session["Frase"].ToString());
 
-                            string incomingHostName = Request.ServerVariables["HTTP_HOST"];
                             // Each configuration key must exist, or the Valor read throws. The
                             // picture URL must point at the public folder where GravaParticipacao
                             // saved the file.
@@ -130,8 +125,6 @@ namespace PayPal.MST.Site
             Bitmap imagemPoster = new Bitmap(caminhoFisico);
             System.Drawing.Graphics graphicImage = Graphics.FromImage(imagemPoster);
 
-            string frase = pFrase;
-
             System.Drawing.Font font = new System.Drawing.Font("Arial", 14, FontStyle.Bold);
 
             System.Drawing.SolidBrush branCor = new SolidBrush(Color.White);
@@ -150,7 +143,7 @@ namespace PayPal.MST.Site
             Pen p = new Pen(Color.Transparent);
             graphicImage.DrawRectangle(p, x, y, width, height);
 
-            graphicImage.DrawString(frase, font, branCor, rect, format);
+            graphicImage.DrawString(pFrase, font, branCor, rect, format);
             // The name is "mst_" plus the first 12 hex digits of a new GUID, for example
             // mst_3f2a9c01b7de.jpg, which is 20 characters.
             string nomeArquivoImagemPoster = "mst_" + Guid.NewGuid().ToString().Replace("-", "").Substring(0,12) + ".jpg";

@@ -49,7 +49,7 @@ namespace PayPal.MST.Site
                 }
                 else
                 {
-                    Session["Frase"] = txtFrase.Text.ToString();
+                    Session["Frase"] = txtFrase.Text;
                     Response.Redirect("Preview.aspx");
                 }
             }
@@ -71,7 +71,6 @@ namespace PayPal.MST.Site
             string[] palavras = palavroes.Split(';');
 
             bool legal = true;
-            int i = 0;
             foreach (string pal in palavras)
             {
                 // Lowercasing uses the current culture.
@@ -79,10 +78,6 @@ namespace PayPal.MST.Site
                 {
                     legal = false;
                     break;
-                }
-                else
-                {
-                    i++;
                 }
             }
             return legal;

@@ -37,8 +37,8 @@ namespace PayPal.MST.Site
             string iLista = "lista";
             if (Request.QueryString["v"] != null)
             {
-                iLinha += Request.QueryString["v"].ToString();
-                iLista += Request.QueryString["v"].ToString();
+                iLinha += Request.QueryString["v"];
+                iLista += Request.QueryString["v"];
             }
             else
             {

@@ -46,9 +46,6 @@ namespace PayPal.MST.Site
 
             graphicImage.DrawString(frase, font, branCor, rect, format);
 
-            // This name is built but never used. Only the response bytes are sent.
-            string nomeArquivoImagem = "mst_" + Guid.NewGuid().ToString().Replace("-", "").Substring(0,12) + ".jpg";
-
             MemoryStream ms = new MemoryStream();
             imagemPoster.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
             byte[] imagemBruta = ms.ToArray();

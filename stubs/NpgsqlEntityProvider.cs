@@ -2,7 +2,7 @@
 // serves: a DbProviderFactory handing connections and commands on to Npgsql, its DbProviderServices
 // and provider manifest, and an SQL generator for the command trees the model's calls produce
 // (a filtered select with FirstOrDefault, an insert returning the store-generated key).
-// It also works around a host gap: Mono's System.Data.Entity.dll lacks its embedded XSD schemas,
+// It also works around a fault of the host: Mono's System.Data.Entity.dll lacks its embedded XSD schemas,
 // which the EntityFramework 6 assembly holds under the same names.
 using System;
 using System.Collections.Generic;
